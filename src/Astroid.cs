@@ -4,6 +4,7 @@ using System.Collections;
 public class Astroid : MonoBehaviour {
 
     private Rigidbody2D astroid_rigidbody;
+    private bool dead;
 
 	// Use this for initialization
 	void Start ()
@@ -14,6 +15,7 @@ public class Astroid : MonoBehaviour {
     //Außerdem wird der Astroid in Richtung Erde gestoßen.
 	void OnEnable ()
     {
+        dead = false;
         // Fetched here rather than in Start because pooled asteroids are re-enabled many times,
         // and each activation needs a fresh spin and push.
         astroid_rigidbody = GetComponent<Rigidbody2D>();
@@ -26,6 +28,10 @@ public class Astroid : MonoBehaviour {
 
     void OnCollisionEnter2D(Collision2D other)
     {
+        if(dead)
+        {
+            return;
+        }
         if(other.gameObject.tag == "Earth")
         {
             AstroidSpawner.instance.EarthHit();
@@ -33,7 +39,7 @@ public class Astroid : MonoBehaviour {
         }
         else if(other.gameObject.tag == "Player")
         {
-            AstroidSpawner.instance.earthHP -= 5;
+            AstroidSpawner.instance.PlayerHit();
             StartCoroutine(Despawn());
         }
         else if(other.gameObject.tag == "Laser")
@@ -46,6 +52,7 @@ public class Astroid : MonoBehaviour {
     //Verschwinden lassen
     IEnumerator Despawn()
     {
+        dead = true;
         GetComponent<Animator>().SetTrigger("Dead");
         yield return new WaitForSeconds(0.5f);
         // Velocities are cleared before deactivation so a reused asteroid starts at rest when

@@ -47,6 +47,7 @@ public class AstroidSpawner : Singelton<AstroidSpawner> {
         player.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         time = 0.0f;
         earthHP = 100;
+        shipLives = 3;
         earthHPSlider.value = earthHP;
         StartCoroutine(SpawnWave());
     }
@@ -84,7 +85,7 @@ public class AstroidSpawner : Singelton<AstroidSpawner> {
             yield return new WaitForSecondsRealtime(10);
             // Wave size grows with elapsed time. At time 35 the loop runs for i = 0..3, giving 4
             // asteroids.
-            for (int i = 0; i <= time / 10.0f; i++)
+            for (int i = 0; i <= time / 10.0f && astroids_inactiv.Count > 0; i++)
             {       
                 float angle = Random.Range(0.0f, 1.0f) * Mathf.PI * 2;
                 Vector3 pos;
@@ -100,8 +101,7 @@ public class AstroidSpawner : Singelton<AstroidSpawner> {
                 
                 //Überträgt ihn auf auf die aktive Liste und löscht ihn von der inaktiven.
                 Singelton<AstroidSpawner>.instance.astroids_active.Add(Singelton<AstroidSpawner>.instance.astroids_inactiv[0]);
-                // Always takes index 0, so the inactive list must not be empty here or indexing
-                // throws.
+                // Always takes index 0; the loop ends once the inactive list is empty.
                 Singelton<AstroidSpawner>.instance.astroids_inactiv.RemoveAt(0);
 
             }

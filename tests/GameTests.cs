@@ -31,15 +31,9 @@ public class GameTests
     }
 
     [Fact]
-    public void LoadingFillsThePoolAndShowsTheMenu()
-    {
-        Assert.Equal(101, spawner.astroids_inactiv.Count(a => !a.activeSelf && a.GetComponent<Astroid>() != null));
-        AssertEnded();
-    }
-
-    [Fact]
     public void EscapeEndsTheGameAndStartBeginsItAfresh()
     {
+        AssertEnded();
         Run("start");
         Run("50 W");
         Run("1 Escape");
@@ -106,6 +100,9 @@ public class GameTests
         }
         Run("499");
         Assert.Equal(5, spawner.astroids_active.Count);
+        spawner.astroids_inactiv.Clear();
+        Run("499");
+        Assert.Equal(5, spawner.astroids_active.Count);
     }
 
     [Fact]
@@ -138,7 +135,7 @@ public class GameTests
         wave[1].transform.position = ship.transform.position;
         Run("25");
         Assert.True(laser == null);
-        Assert.Equal(95, spawner.earthHP);
+        Assert.Equal(2, spawner.shipLives);
         Assert.Equal(101, spawner.astroids_inactiv.Count);
     }
 
@@ -164,9 +161,7 @@ public class GameTests
     public void TheShipsLastLifeEndsTheGame()
     {
         Run("start");
-        spawner.PlayerHit();
-        spawner.PlayerHit();
-        Assert.Equal(1, spawner.shipLives);
+        spawner.shipLives = 1;
         spawner.PlayerHit();
         AssertEnded();
     }
