@@ -7,7 +7,7 @@ public class Movement : MonoBehaviour {
     public GameObject laser;
     public GameObject laser_spawn;
     public float laser_cooldown = 0.5f;
-    private float time_since_last = 0.5f;
+    private float time_until_next = 0.5f;
 
     void Start ()
     {
@@ -56,21 +56,21 @@ public class Movement : MonoBehaviour {
         }
         if (Input.GetKey(KeyCode.Space))
         {
-            if (time_since_last <= 0)
+            if (time_until_next <= 0)
             {
                 Instantiate(laser, laser_spawn.transform.position, transform.rotation);
-                time_since_last = 0.2f;
+                time_until_next = 0.2f;
             }
             else
             {
-                time_since_last -= Time.deltaTime;
+                time_until_next -= Time.deltaTime;
             }
         }
         else if (Input.GetKeyUp(KeyCode.Space))
         {
             // Releasing Space resets the countdown, so the next hold waits a full 0.2 seconds
             // after its immediate shot.
-            time_since_last = 0.2f;
+            time_until_next = 0.2f;
         }
 
     }
